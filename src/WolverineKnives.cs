@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Destroys itself once the slice tween finishes.
+/// </summary>
+public class WolverineKnives : GeneratableObject
+{
+    public UnityTweenPosition Slice;
+
+    void Start()
+    {
+        Slice.onFinished.Add(new EventDelegate(() =>
+        {
+            Destroy(gameObject);
+        }));
+    }
+}
