@@ -43,6 +43,10 @@ public class AdBanner : MonoBehaviour  {
 
     protected void OnApplicationQuit()
     {
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
     }
 
     private BannerView CreateBanner()
@@ -79,10 +83,26 @@ public class AdBanner : MonoBehaviour  {
 
     public void ShowAd()
     {
+        // The banner is made and loaded on the first call only.
+        if (bannerView == null)
+        {
+            bannerView = CreateBanner();
+            var request = new AdRequest.Builder();
+            if (IsTest)
+            {
+                request.AddTestDevice(AdRequest.TestDeviceSimulator);
+            }
+            bannerView.LoadAd(request.Build());
+        }
+        bannerView.Show();
     }
 
     public void HideAd()
     {
+        if (bannerView != null)
+        {
+            bannerView.Hide();
+        }
     }
 
     void HandleAdLeftApplication(object sender, EventArgs e)

@@ -62,7 +62,7 @@ public class FacebookLoginButton : MonoBehaviour
         {
             return Wipe.Instance.LevelNumber;
         }
-        else if (Currentscence >= Enums.SceneName.LLevel1 && Currentscence <= Enums.SceneName.LLevel10)
+        else if (Currentscence >= Enums.SceneName.Level11 && Currentscence <= Enums.SceneName.Level20)
         {
             return WipeMultilayer.Instance.LevelNumber;
         }
