@@ -44,9 +44,13 @@ public class LevelScene
         if (scene >= Enums.SceneName.Level1 && scene <= Enums.SceneName.Level10)
         {
             Current = BuildLevel(scene);
+            Current.Wipe.gameObject.SetActive(true);
         }
     }
 
+    /// <summary>
+    /// Builds the level with its Wipe object not yet active.
+    /// </summary>
     public static LevelScene BuildLevel(Enums.SceneName scene)
     {
         var level = new LevelScene { Camera = AddCamera(), Sponge = AddSponge(), TopBar = AddTopBar() };
@@ -62,7 +66,6 @@ public class LevelScene
         wipe.PauseButton.onClick.Add(new EventDelegate(wipe.TogglePause));
         level.StartButton = Part("StartButton", null, true).AddComponent<UIButton>();
         level.StartButton.onClick.Add(new EventDelegate(wipe.StartGame));
-        wipe.gameObject.SetActive(true);
         level.Wipe = wipe;
         return level;
     }
@@ -175,13 +178,13 @@ public class LevelScene
     }
 
     /// <summary>
-    /// Drags the mouse along the stroke, a point a frame, until the dialog opens; then lifts it.
+    /// Drags the mouse along the stroke, a point a frame, until done; then lifts it.
     /// </summary>
-    public void DragUntilDialog(Action afterFrame = null)
+    public static void Drag(Func<bool> isDone, Action afterFrame = null)
     {
         foreach (var point in Stroke())
         {
-            if (Dialog.gameObject.activeSelf)
+            if (isDone())
             {
                 break;
             }

@@ -15,7 +15,7 @@ public static class Program
         level.StartButton.gameObject.SendMessage("OnClick");
 
         string shown = null;
-        level.DragUntilDialog(() =>
+        LevelScene.Drag(() => level.Dialog.gameObject.activeSelf, () =>
         {
             var topBar = string.Format("Time {0}  Wiped {1}  Coins {2}", level.TopBar.TimeLeftLabel.text,
                 level.TopBar.PrecentageLabel.text ?? "0%", level.TopBar.CoinsLabel.text);

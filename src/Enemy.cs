@@ -34,26 +34,28 @@ public class Enemy : MonoBehaviour
         int xMult = vx > 0 ? 1 : -1;
         int yMult = vy > 0 ? 1 : -1;
 
-        // Zero or less turns this clamp off. Example: MinimumVelocity 3 with vx 1 gives vx 3.
+        // Zero or less turns this clamp off. The speed is compared in the direction of motion.
+        // Example: MinimumVelocity 3 with vx 1 gives vx 3, and with vx -1 gives vx -3.
         if (MinimumVelocity > 0)
         {
             var min = MinimumVelocity*xMult;
             var miny = MinimumVelocity*yMult;
-            if (vx < min) vx = min;
-            if (vy < miny) vy = miny;
+            if (vx * xMult < MinimumVelocity) vx = min;
+            if (vy * yMult < MinimumVelocity) vy = miny;
             
             var vector2 = _rigidBody2D.velocity;
             vector2.x = vx;
             vector2.y = vy;
             _rigidBody2D.velocity = vector2;
         }
-        // Zero or less turns this clamp off. Example: MaximumVelocity 15 with vx 20 gives vx 15.
+        // Zero or less turns this clamp off. Example: MaximumVelocity 15 with vx 20 gives vx 15,
+        // and with vx -20 gives vx -15.
         if (MaximumVelocity > 0)
         {
             float max = MaximumVelocity * xMult;
             float maxy = MaximumVelocity * yMult;
-            if (vx > max) vx = max;
-            if (vy > maxy) vy = maxy;
+            if (vx * xMult > MaximumVelocity) vx = max;
+            if (vy * yMult > MaximumVelocity) vy = maxy;
 
             var vector2 = _rigidBody2D.velocity;
             vector2.x = vx;

@@ -1,3 +1,4 @@
+using System.Linq;
 using Facebook;
 using UnityEngine;
 using Xunit;
@@ -18,12 +19,38 @@ public abstract class GameTest
     protected static LevelScene StartLevel(Enums.SceneName scene)
     {
         Application.LoadLevel((int)scene);
-        LevelScene.Current.StartButton.gameObject.SendMessage("OnClick");
+        Click(LevelScene.Current.StartButton);
         return LevelScene.Current;
+    }
+
+    protected static void WipeClean(LevelScene level)
+    {
+        LevelScene.Drag(() => level.Dialog.gameObject.activeSelf);
     }
 
     protected static void Click(Component button)
     {
         button.gameObject.SendMessage("OnClick");
+    }
+
+    protected static GameObject Part(string name, bool active = true, params System.Type[] components)
+    {
+        return LevelScene.Part(name, null, active, components);
+    }
+
+    protected static AudioSource Source(Enums.Sound sound)
+    {
+        return SoundManager.Instance.GetComponentsInChildren<AudioSource>().FirstOrDefault(a => a.name == sound.ToString());
+    }
+
+    protected static bool IsPlaying(Enums.Sound sound)
+    {
+        var source = Source(sound);
+        return source != null && source.isPlaying;
+    }
+
+    protected static int Logged(string text)
+    {
+        return Debug.History.Count(line => line.Contains(text));
     }
 }
