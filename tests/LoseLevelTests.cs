@@ -48,7 +48,8 @@ public class LoseLevelTests : GameTest
         Assert.Equal("Time's up..", level.Dialog.LevelInfoText.text);
         Assert.True(level.Dialog.TimesUpLabel.activeSelf);
         Assert.Equal(1, Logged("BannerView: shown"));
-        Click(level.Wipe.PauseButton);
+        Assert.False(level.Wipe.PauseContainer.activeSelf);
+        level.Wipe.TogglePause();
         Assert.Equal(0f, Time.timeScale);
         Assert.False(level.Sponge.enabled);
     }
