@@ -15,7 +15,7 @@ namespace Facebook
 
     public delegate void FacebookDelegate(FBResult result);
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 
     /// <summary>
     /// A Graph answer: its text or its error.
