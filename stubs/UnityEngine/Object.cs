@@ -188,11 +188,6 @@ namespace UnityEngine
         {
             Engine.Send(this, methodName, value, options, false);
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            Engine.Send(this, methodName, null, options, false);
-        }
     }
 
     /// <summary>
