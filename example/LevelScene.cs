@@ -11,7 +11,6 @@ public class LevelScene
     public const int PictureWidth = 128;
     public const int PictureHeight = 96;
 
-    public Camera Camera;
     public Sponge Sponge;
     public Wipe Wipe;
     public ModalController Dialog;
@@ -53,7 +52,8 @@ public class LevelScene
     /// </summary>
     public static LevelScene BuildLevel(Enums.SceneName scene)
     {
-        var level = new LevelScene { Camera = AddCamera(), Sponge = AddSponge(), TopBar = AddTopBar() };
+        AddCamera();
+        var level = new LevelScene { Sponge = AddSponge(), TopBar = AddTopBar() };
         var wipe = Part("Wipe", null, false).AddComponent<Wipe>();
         wipe.LevelNumber = scene - Enums.SceneName.Level1 + 1;
         wipe.OriginalTexture = new Texture2D(PictureWidth, PictureHeight);
