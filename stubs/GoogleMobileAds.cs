@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     /// <summary>
     /// A banner size.

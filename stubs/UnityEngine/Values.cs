@@ -176,18 +176,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Random numbers; the host may seed them.
+    /// Random numbers.
     /// </summary>
     public static class Random
     {
-        private static System.Random random = new System.Random();
-        private static int seedValue;
-
-        public static int seed
-        {
-            get { return seedValue; }
-            set { seedValue = value; random = new System.Random(value); }
-        }
+        private static readonly System.Random random = new System.Random();
 
         /// <summary>
         /// The maximum is excluded; a range with no room gives the minimum.
