@@ -49,13 +49,22 @@ public class UIEventListener : MonoBehaviour
 }
 
 /// <summary>
-/// A check box; current is the one whose change is being handled.
+/// A check box that a click flips; current is the one whose onChange list is running.
 /// </summary>
 public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
 
     public bool value;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    void OnClick()
+    {
+        value = !value;
+        current = this;
+        EventDelegate.Execute(onChange);
+        current = null;
+    }
 }
 
 /// <summary>

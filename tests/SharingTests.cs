@@ -21,9 +21,20 @@ public class SharingTests : GameTest
         loader.LoadSelectedLevel();
 
         Assert.Equal(1, Logged("BannerView: made"));
-        Assert.Equal(1, Logged("Error: HandleAdFailedToLoad: No ad unit id"));
+        Assert.Equal(1, Logged("HandleAdLoaded"));
         Assert.Equal(2, Logged("BannerView: shown"));
         Assert.Equal("BannerView: hidden", Debug.History[Debug.History.Count - 1]);
+    }
+
+    [Fact]
+    public void ABannerWithoutAUnitIdFailsToLoadWithItsMessage()
+    {
+        AdBanner.Instance.AndroidAdUnitId = string.Empty;
+
+        AdBanner.Instance.ShowAd();
+
+        Assert.Equal(1, Logged("Error: HandleAdFailedToLoad: No ad unit id"));
+        Assert.Equal(0, Logged("HandleAdLoaded"));
     }
 
     [Fact]

@@ -28,13 +28,16 @@ public class SoundTests : GameTest
     public void PausedMusicResumesWhereItWasAndAnotherTrackStopsIt()
     {
         SoundManager.Instance.PlaySound(Enums.Sound.GameMusic, true);
-        Source(Enums.Sound.GameMusic).time = 12f;
+        Engine.Frame(0.5f, 4);
 
         SoundManager.Instance.PauseSound();
+        Engine.Frame(0.5f, 4);
         Assert.False(IsPlaying(Enums.Sound.GameMusic));
         SoundManager.Instance.PlaySound(Enums.Sound.GameMusic, true);
         Assert.True(IsPlaying(Enums.Sound.GameMusic));
-        Assert.Equal(12f, Source(Enums.Sound.GameMusic).time);
+        Assert.Equal(2f, Source(Enums.Sound.GameMusic).time);
+        Engine.Frame(0.5f);
+        Assert.Equal(2.5f, Source(Enums.Sound.GameMusic).time);
         SoundManager.Instance.PlaySound(Enums.Sound.MenuMusic, true);
 
         Assert.False(IsPlaying(Enums.Sound.GameMusic));
@@ -43,19 +46,23 @@ public class SoundTests : GameTest
     }
 
     [Fact]
-    public void TheMuteToggleSilencesTheMusicAndSavesBothVolumes()
+    public void ClickingTheMuteToggleSilencesTheMusicAndSavesBothVolumesThenUnmutes()
     {
         SoundManager.Instance.PlaySound(Enums.Sound.MenuMusic, true);
         var toggle = Part("Mute").AddComponent<UIToggle>();
-        UIToggle.current = toggle;
+        toggle.value = true;
+        toggle.onChange.Add(new EventDelegate(toggle.gameObject.AddComponent<SoundToggle>().Toggle));
 
-        toggle.gameObject.AddComponent<SoundToggle>().Toggle();
+        Click(toggle);
 
         Assert.Equal(0f, Source(Enums.Sound.MenuMusic).volume);
         Assert.Equal(0f, PlayerPrefsWrapper.MusicVolume);
         Assert.Equal(0f, PlayerPrefsWrapper.SoundVolume);
         SoundManager.Instance.PlaySound(Enums.Sound.CoinSound);
         Assert.Equal(0f, Source(Enums.Sound.CoinSound).volume);
+        Click(toggle);
+        Assert.Equal(1f, Source(Enums.Sound.MenuMusic).volume);
+        Assert.Equal(1f, PlayerPrefsWrapper.SoundVolume);
     }
 
     [Fact]

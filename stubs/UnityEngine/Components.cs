@@ -250,7 +250,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A sound's settings and whether it plays; there is no sound device.
+    /// A sound's settings, whether it plays and how far; there is no sound device, so a playing
+    /// source's time moves on by each frame's real seconds.
     /// </summary>
     public class AudioSource : Behaviour
     {

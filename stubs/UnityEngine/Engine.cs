@@ -53,9 +53,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames of the given length in seconds: a pending scene activation, Start, FixedUpdate
-        /// (while the time scale is above 0), Update, coroutines, LateUpdate, end-of-frame
-        /// coroutines, then the destruction that is due.
+        /// Runs frames of the given length in seconds: a pending scene activation, the playing audio
+        /// sources' time, Start, FixedUpdate (while the time scale is above 0), Update, coroutines,
+        /// LateUpdate, end-of-frame coroutines, then the destruction that is due.
         /// </summary>
         public static void Frame(float seconds = 1f / 60f, int count = 1)
         {
@@ -64,6 +64,10 @@ namespace UnityEngine
                 frameCount++;
                 ActivatePendingLoad();
                 Time.Advance(seconds);
+                foreach (var source in Objects.SelectMany(o => o.components).OfType<AudioSource>().Where(s => s.isPlaying))
+                {
+                    source.time += Time.unscaledDeltaTime;
+                }
                 foreach (var behaviour in Behaviours().Where(b => !b.started))
                 {
                     behaviour.started = true;
@@ -547,10 +551,10 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; }
         public static int loadedLevel { get; internal set; }
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
+        /// <summary>
+        /// Host: the platform the game runs on; a phone, Android, at the start.
+        /// </summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
 
         public static bool isEditor
         {
@@ -581,6 +585,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             HasQuit = false;
+            platform = RuntimePlatform.Android;
             loadedLevelName = string.Empty;
             loadedLevel = -1;
         }

@@ -205,7 +205,7 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public enum TextureFormat { ARGB32 }
 
