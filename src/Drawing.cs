@@ -11,7 +11,7 @@ public class Drawing
 
     public static void Paint(Vector2 pos, Vector2 size, float hardness, Color col, Texture2D tex, bool simplify = false)
 	{
-		float rad = Mathf.Max(size.x, size.y);
+		float rad = Mathf.Max(size.x, size.y) / 2f;
 		// Bounds are clamped to the texture so GetPixels stays in range. Example: pos (5,5), size
 		// (20,20) gives min (0,0) and max (15,15), a 15x15 block.
 		Vector2 min = new Vector2(

@@ -21,7 +21,7 @@ public static class Extensions
         foreach (var info in fields)
         {
             var o = info.GetValue(script);
-            if (o == null)
+            if (o == null || (o is Object && (Object)o == null))
                 Debug.LogWarning(string.Format("Object '{0}' => Script '{1}' => Property '{2}' == NULL", script.name, type, info));
         }
     }

@@ -168,6 +168,7 @@ public class FacebookManager : MonoBehaviour
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, imageName + ".png");

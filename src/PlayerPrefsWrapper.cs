@@ -19,12 +19,13 @@ public class PlayerPrefsWrapper : MonoBehaviour
     private const string RATE_ASKED_THREE = "RateAskedThree";
    
     /// <summary>
-    /// Start wipes all PlayerPrefs, including keys written without the prefix, so saved progress
-    /// lasts only until a scene with this component starts.
+    /// In the editor, Start wipes all PlayerPrefs, including keys written without the prefix, so
+    /// each test run starts fresh; in a build saved progress is kept.
     /// </summary>
     protected void Start()
     {
-        ClearMemory();
+        if (Application.isEditor)
+            ClearMemory();
     }
 
     public static float SoundVolume

@@ -77,7 +77,7 @@ public class SoundManager : MonoBehaviour
         }
         set
         {
-            if (Math.Abs(musicVolume - value) > 0)
+            if (Math.Abs(MusicVolume - value) > 0)
             {
                 musicVolume = value;
                 PlayerPrefsWrapper.MusicVolume = value;
@@ -97,6 +97,7 @@ public class SoundManager : MonoBehaviour
     {
         // None means the current music, so PlaySound() resumes it.
         var sound = soundToPlay != Enums.Sound.None ? soundToPlay : currentMusic;
+        isMusic |= soundToPlay == Enums.Sound.None;
 
         if (EnsureSoundIsLoaded(sound))
         {
@@ -126,8 +127,9 @@ public class SoundManager : MonoBehaviour
             }
             
             audioSource.Play();
-            // The resume position is used once and then cleared.
-            currentTime = 0;
+            // The music's resume position is used once and then cleared; effects leave it.
+            if (isMusic)
+                currentTime = 0;
 
             isPlaying = true;
         }

@@ -59,6 +59,7 @@ public class Wipe : MonoBehaviour
 
     private void UpdateTimeLeftToPlay()
     {
+        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
         Timeleft = Time.time - startTime;
         // CeilToInt keeps the display at 60 until a full second has passed; with 59.2 s left it
         // shows 1:00.
@@ -75,7 +76,7 @@ public class Wipe : MonoBehaviour
                 timeToDisplay += seconds_dec;
             else
                 timeToDisplay += "0" + seconds_dec;
-            if (countdown == 5)
+            if (countdown == 5 && previousCountdown != 5)
                 SoundManager.Instance.PlaySound(Enums.Sound.FiveSecClock);
             if (countdown == 0)
                 GameOver(false, true);

@@ -65,6 +65,7 @@ public class WipeMultilayer : MonoBehaviour
 
     private void UpdateTimeLeftToPlay()
     {
+        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
         Timeleft = Time.time - startTime;
         // CeilToInt keeps the display at 60 until a full second has passed.
         int countdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
@@ -78,7 +79,7 @@ public class WipeMultilayer : MonoBehaviour
                 timeToDisplay += seconds_dec;
             else
                 timeToDisplay += "0" + seconds_dec;
-            if (countdown == 5)
+            if (countdown == 5 && previousCountdown != 5)
                 SoundManager.Instance.PlaySound(Enums.Sound.FiveSecClock);
             if (countdown == 0)
                 GameOver(false, true);

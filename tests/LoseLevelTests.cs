@@ -40,6 +40,8 @@ public class LoseLevelTests : GameTest
         Engine.Frame(0.5f, 109);
         Assert.Equal("0:05", level.TopBar.TimeLeftLabel.text);
         Assert.True(IsPlaying(Enums.Sound.FiveSecClock));
+        Engine.Frame(0.5f);
+        Assert.Equal(0.5f, Source(Enums.Sound.FiveSecClock).time);
         Assert.False(level.Dialog.gameObject.activeSelf);
         Engine.Frame(0.5f, 10);
         Engine.Frame(0.5f, 10);

@@ -65,6 +65,17 @@ public class MultilayerTests : GameTest
         Assert.True(PlayerPrefsWrapper.IsLevelStateCompleted(11));
     }
 
+    [Fact]
+    public void TheClockSoundStartsOnceAtFiveSecondsLeft()
+    {
+        StartLayers(1);
+
+        Engine.Frame(0.5f, 111);
+
+        Assert.Equal("0:05", wipe.TopItemsModal.TimeLeftLabel.text);
+        Assert.Equal(0.5f, Source(Enums.Sound.FiveSecClock).time);
+    }
+
     private static Sponge FindSponge()
     {
         return Object.FindObjectOfType<Sponge>();

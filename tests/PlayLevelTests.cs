@@ -55,6 +55,10 @@ public class PlayLevelTests : GameTest
         Assert.Equal(Color.clear, texture.GetPixel(10, 10));
         Assert.Equal(Color.white, texture.GetPixel(10, 2));
         Assert.Equal(0.2f, Mathfx.averageColour(texture), 3);
+        texture.ResetImage(Color.white);
+        Drawing.Paint(new Vector2(10, 10), new Vector2(8, 8), 50f, Color.clear, texture);
+        Assert.Equal(Color.clear, texture.GetPixel(10, 10));
+        Assert.True(texture.GetPixel(6, 6).a > 0.99f);
         texture.ResetImage(new Color(0, 0, 0));
         Assert.Equal(1f, Mathfx.averageColour(texture), 3);
     }

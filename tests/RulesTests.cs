@@ -7,7 +7,7 @@ using Xunit;
 public class RulesTests : GameTest
 {
     [Fact]
-    public void ProgressIsSavedPerLevelUntilAResetComponentStarts()
+    public void ProgressIsSavedPerLevelAndKeptWhenTheWrapperStarts()
     {
         Assert.True(PlayerPrefsWrapper.GetFirstGameLoadState());
         Assert.Equal(2, PlayerPrefsWrapper.RateAttempt);
@@ -26,9 +26,9 @@ public class RulesTests : GameTest
         Part("Reset").AddComponent<PlayerPrefsWrapper>();
         Engine.Frame();
 
-        Assert.False(PlayerPrefsWrapper.IsLevelStateCompleted(4));
-        Assert.Equal(0, PlayerPrefsWrapper.GetCoinsAmount());
-        Assert.Equal(0, PlayerPrefs.GetInt("level10done"));
+        Assert.True(PlayerPrefsWrapper.IsLevelStateCompleted(4));
+        Assert.Equal(100, PlayerPrefsWrapper.GetCoinsAmount());
+        Assert.Equal(1, PlayerPrefs.GetInt("level10done"));
     }
 
     [Fact]

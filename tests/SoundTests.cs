@@ -25,16 +25,20 @@ public class SoundTests : GameTest
     }
 
     [Fact]
-    public void PausedMusicResumesWhereItWasAndAnotherTrackStopsIt()
+    public void PausedMusicResumesWhereItWasAfterAnEffectAndAnotherTrackStopsIt()
     {
+        SoundManager.Instance.SoundVolume = 0.5f;
         SoundManager.Instance.PlaySound(Enums.Sound.GameMusic, true);
         Engine.Frame(0.5f, 4);
 
         SoundManager.Instance.PauseSound();
         Engine.Frame(0.5f, 4);
         Assert.False(IsPlaying(Enums.Sound.GameMusic));
-        SoundManager.Instance.PlaySound(Enums.Sound.GameMusic, true);
+        SoundManager.Instance.PlaySound(Enums.Sound.CoinSound);
+        SoundManager.Instance.PlaySound();
         Assert.True(IsPlaying(Enums.Sound.GameMusic));
+        Assert.True(Source(Enums.Sound.GameMusic).loop);
+        Assert.Equal(1f, Source(Enums.Sound.GameMusic).volume);
         Assert.Equal(2f, Source(Enums.Sound.GameMusic).time);
         Engine.Frame(0.5f);
         Assert.Equal(2.5f, Source(Enums.Sound.GameMusic).time);
@@ -66,8 +70,13 @@ public class SoundTests : GameTest
     }
 
     [Fact]
-    public void AVolumeIsSavedOnlyWhenItChanges()
+    public void AVolumeIsSavedOnlyWhenItDiffersFromTheSavedOne()
     {
+        PlayerPrefsWrapper.MusicVolume = 0f;
+        SoundManager.Instance.MusicVolume = 1f;
+        Assert.Equal(1f, PlayerPrefsWrapper.MusicVolume);
+        PlayerPrefs.DeleteAll();
+
         SoundManager.Instance.MusicVolume = 1f;
         Assert.Equal(-1f, PlayerPrefs.GetFloat("sponge.MusicVolume", -1f));
 

@@ -251,7 +251,7 @@ namespace UnityEngine
 
     /// <summary>
     /// A sound's settings, whether it plays and how far; there is no sound device, so a playing
-    /// source's time moves on by each frame's real seconds.
+    /// source's time moves on by each frame's real seconds, and playing it again starts it over.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -263,6 +263,10 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (isPlaying)
+            {
+                time = 0f;
+            }
             isPlaying = true;
         }
 
