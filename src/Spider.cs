@@ -6,8 +6,8 @@ using UnityEngine;
 public class Spider : GeneratableObject
 {
     private Collider2D mCollider;
-    public UnityTweenPosition SlideDown;
-    public UnityTweenPosition SlideUp;
+    public TweenPosition SlideDown;
+    public TweenPosition SlideUp;
 
     public Collider2D CachedCollider
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WolverineKnives : GeneratableObject
 {
-    public UnityTweenPosition Slice;
+    public TweenPosition Slice;
 
     void Start()
     {

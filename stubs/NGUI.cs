@@ -152,7 +152,7 @@ public class TweenAlpha : UITweener
 /// <summary>
 /// Tweens the local position of its object.
 /// </summary>
-public class UnityTweenPosition : UITweener
+public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;

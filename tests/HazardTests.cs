@@ -215,8 +215,8 @@ public class HazardTests : GameTest
     public void ASpiderSlidesDownAndBackUpThenLeaves()
     {
         var spider = Part("Spider", false, typeof(CircleCollider2D), typeof(Spider)).GetComponent<Spider>();
-        spider.SlideDown = spider.gameObject.AddComponent<UnityTweenPosition>();
-        spider.SlideUp = spider.gameObject.AddComponent<UnityTweenPosition>();
+        spider.SlideDown = spider.gameObject.AddComponent<TweenPosition>();
+        spider.SlideUp = spider.gameObject.AddComponent<TweenPosition>();
         spider.SlideUp.enabled = false;
         spider.SlideDown.onFinished.Add(new EventDelegate(() =>
         {
@@ -244,7 +244,7 @@ public class HazardTests : GameTest
     public void KnivesLeaveOnceTheirSliceEnds()
     {
         var knives = Part("Knives", false, typeof(WolverineKnives)).GetComponent<WolverineKnives>();
-        knives.Slice = knives.gameObject.AddComponent<UnityTweenPosition>();
+        knives.Slice = knives.gameObject.AddComponent<TweenPosition>();
         knives.Slice.to = new Vector3(4f, 0f, 0f);
         knives.gameObject.SetActive(true);
 
