@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: the end-of-level dialog's trivia step, stats, coins and flags.
+/// The end-of-level dialog's trivia step, stats, coins and flags.
 /// </summary>
 public class DialogTests : GameTest
 {

@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Job 9: spawning hazards, their moves, their hits, shadows, explosions, the tutorial and the
+/// Spawning hazards, their moves, their hits, shadows, explosions, the tutorial and the
 /// viewport camera.
 /// </summary>
 public class HazardTests : GameTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 2: losing a level to a hazard or the clock; pausing.
+/// Losing a level to a hazard or the clock; pausing.
 /// </summary>
 public class LoseLevelTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 6: the map's buttons and animations, objects shown by level state, the rate-us prompt.
+/// The map's buttons and animations, objects shown by level state, the rate-us prompt.
 /// </summary>
 public class MapTests : GameTest
 {

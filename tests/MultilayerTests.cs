@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 3: a level of stacked layers, wiped one after another.
+/// A level of stacked layers, wiped one after another.
 /// </summary>
 public class MultilayerTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 1: playing a one-layer level to its win; the rules of paying for it.
+/// Playing a one-layer level to its win; the rules of paying for it.
 /// </summary>
 public class PlayLevelTests : GameTest
 {

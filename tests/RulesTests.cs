@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The saved progress and the helpers the jobs rest on.
+/// The saved progress and the helpers the game rests on.
 /// </summary>
 public class RulesTests : GameTest
 {

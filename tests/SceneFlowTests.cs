@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: the menu start, the loading scene, loading by the back key, restarting and quitting.
+/// The menu start, the loading scene, loading by the back key, restarting and quitting.
 /// </summary>
 public class SceneFlowTests : GameTest
 {

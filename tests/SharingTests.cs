@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8: the banner ad, sharing on Facebook, the screenshot upload and analytics events.
+/// The banner ad, sharing on Facebook, the screenshot upload and analytics events.
 /// </summary>
 public class SharingTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 7: music and effects through the shared SoundManager, pause and resume, volumes, muting.
+/// Music and effects through the shared SoundManager, pause and resume, volumes, muting.
 /// </summary>
 public class SoundTests : GameTest
 {
