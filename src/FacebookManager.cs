@@ -327,7 +327,7 @@ public class FacebookManager : MonoBehaviour
     /// </summary>
     public void CreateObject(string type, string title, Dictionary<string, string> extraProps, Action<string> onCreated = null)
     {
-        var objectType = "cydevio:" + type;
+        var objectType = FB_APP_NS + ":" + type;
         var customProps = new Dictionary<string, object>()
         {
             { "app_id", FB.AppId },

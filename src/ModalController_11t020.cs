@@ -85,9 +85,9 @@ public class ModalController_11t020 : MonoBehaviour
         LevelInfoText.text = string.Format("Level {0} Completed!", WipeMultilayer.Instance.LevelNumber);
         // Sets the Level 11 finished flag
         Debug.Log((int)Currentscence);
-        // Any scene value of 13 or more sets the flag, which SkipTriviaQuestion treats as the
-        // multilayer range.
-        if ((int)Currentscence >= 13)
+        // Level11 and every scene after it in the enum set the flag; SkipTriviaQuestion treats
+        // Level11 to Level20 as the multilayer range.
+        if (Currentscence >= Enums.SceneName.Level11)
         {
             PlayerPrefs.SetInt("level11done", 1);
         }

@@ -38,7 +38,7 @@ public class RateUs : MonoBehaviour
 
     public void OpenStore()
     {
-        Application.OpenURL("market://details?id=com.cydevio.spongeworld");
+        Application.OpenURL("market://details?id=" + BUNDLE);
         // Opening the store also marks rating as done.
         PlayerPrefsWrapper.RateAttempt = -1;
     }

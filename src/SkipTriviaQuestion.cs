@@ -9,13 +9,13 @@ public class SkipTriviaQuestion : MonoBehaviour
 
     public void OnClick()
     {
-        // Scene values 3 to 12 use Wipe and 13 to 22 use WipeMultilayer; other values only log the
-        // event.
-        if ((int)Currentscence>=3 && (int)Currentscence<=12)
+        // Scenes Level1 to Level10 use Wipe and Level11 to Level20 use WipeMultilayer; other scenes
+        // only log the event.
+        if (Currentscence >= Enums.SceneName.Level1 && Currentscence <= Enums.SceneName.Level10)
         {
             Wipe.Instance.GameModalSetter.DismissTriviaModal();
         }
-        if ((int)Currentscence >= 13 && (int)Currentscence <= 22)
+        if (Currentscence >= Enums.SceneName.Level11 && Currentscence <= Enums.SceneName.Level20)
         {
             WipeMultilayer.Instance.GameModalSetter.DismissTriviaModal();
         }
