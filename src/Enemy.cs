@@ -38,10 +38,8 @@ public class Enemy : MonoBehaviour
         // Example: MinimumVelocity 3 with vx 1 gives vx 3, and with vx -1 gives vx -3.
         if (MinimumVelocity > 0)
         {
-            var min = MinimumVelocity*xMult;
-            var miny = MinimumVelocity*yMult;
-            if (vx * xMult < MinimumVelocity) vx = min;
-            if (vy * yMult < MinimumVelocity) vy = miny;
+            if (vx * xMult < MinimumVelocity) vx = MinimumVelocity * xMult;
+            if (vy * yMult < MinimumVelocity) vy = MinimumVelocity * yMult;
             
             var vector2 = _rigidBody2D.velocity;
             vector2.x = vx;
@@ -52,10 +50,8 @@ public class Enemy : MonoBehaviour
         // and with vx -20 gives vx -15.
         if (MaximumVelocity > 0)
         {
-            float max = MaximumVelocity * xMult;
-            float maxy = MaximumVelocity * yMult;
-            if (vx * xMult > MaximumVelocity) vx = max;
-            if (vy * yMult > MaximumVelocity) vy = maxy;
+            if (vx * xMult > MaximumVelocity) vx = MaximumVelocity * xMult;
+            if (vy * yMult > MaximumVelocity) vy = MaximumVelocity * yMult;
 
             var vector2 = _rigidBody2D.velocity;
             vector2.x = vx;

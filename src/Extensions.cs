@@ -33,7 +33,7 @@ public static class Extensions
         var component = obj.GetComponent<T>();
         if (component == null)
         {
-            component = (T)obj.gameObject.AddComponent<T>();
+            component = obj.gameObject.AddComponent<T>();
         }
         return component;
     }

@@ -261,10 +261,9 @@ public class FacebookManager : MonoBehaviour
             var levels = levelsData.Select(level => level as Dictionary<string, object>)
             .Where(levelData => levelData != null && levelData.ContainsKey(FB_OBJECT_DATA))
             .Select(levelData => new {levelData, customProps = levelData[FB_OBJECT_DATA] as Dictionary<string, object>})
-            .Where(a => a.customProps!=null && a.customProps.ContainsKey(FB_LEVEL_NUMBER))
-            .Select(a => new {a, number = a.customProps[FB_LEVEL_NUMBER]})
-            .Where(a => a.number.ToString() == levelNumber.ToString())
-            .Select(a => a.a.levelData)
+            .Where(level => level.customProps != null && level.customProps.ContainsKey(FB_LEVEL_NUMBER))
+            .Where(level => level.customProps[FB_LEVEL_NUMBER].ToString() == levelNumber.ToString())
+            .Select(level => level.levelData)
             .ToList();
 
             // Each matching unscraped object submits its own story, so duplicates for one number
@@ -275,9 +274,8 @@ public class FacebookManager : MonoBehaviour
                 bool isScraped = false;
                 if (levelData.ContainsKey(FB_LEVEL_IS_SCRAPED))
                 {
-                    var strScr = levelData[FB_LEVEL_IS_SCRAPED];
                     // A missing or unparsable is_scraped value counts as false.
-                    bool.TryParse(strScr.ToString(), out isScraped);
+                    bool.TryParse(levelData[FB_LEVEL_IS_SCRAPED].ToString(), out isScraped);
                 }
 
                 if (!isScraped)
@@ -339,7 +337,7 @@ public class FacebookManager : MonoBehaviour
         
         var objectRequest = @"me/objects/" + objectType;
         
-        Debug.Log("Reuest: " + objectRequest + " with: " + Facebook.MiniJSON.Json.Serialize(customProps));
+        Debug.Log("Request: " + objectRequest + " with: " + Facebook.MiniJSON.Json.Serialize(customProps));
         
         // onCreated receives the raw response text, and only for a non-empty, error-free reply.
         FB.API(objectRequest, HttpMethod.POST, (result) =>

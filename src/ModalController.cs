@@ -51,12 +51,12 @@ public class ModalController : MonoBehaviour
             if (isNoTimeLeft)
             {
                 TimesUpLabel.SetActive(true);
-                LevelInfoText.text = string.Format("Time's up..");
+                LevelInfoText.text = "Time's up..";
             }
             else
             {
                 LevelLooseLabel.SetActive(true);
-                LevelInfoText.text = string.Format("You lose..");
+                LevelInfoText.text = "You lose..";
             }
         }
 

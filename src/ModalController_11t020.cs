@@ -47,12 +47,12 @@ public class ModalController_11t020 : MonoBehaviour
             if (isNoTimeLeft)
             {
                 TimesUpLabel.SetActive(true);
-                LevelInfoText.text = string.Format("Time's up..");
+                LevelInfoText.text = "Time's up..";
             }
             else
             {
                 LevelLooseLabel.SetActive(true);
-                LevelInfoText.text = string.Format("You lose..");
+                LevelInfoText.text = "You lose..";
             }
         }
 

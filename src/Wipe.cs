@@ -177,7 +177,7 @@ public class Wipe : MonoBehaviour
             imageToWorldScreenDiff = Camera.main.WorldToScreenPoint(new Vector2(diffX, diffY)) * 0.5f;
             // Example: a 256-high coverage texture over a 1024-high picture with multiplier 1
             // gives 0.25.
-            calcRatio = textureToCalcSize.y / (float)TargetTextureToColor.sprite.texture.height * CalcMultiplier;
+            calcRatio = textureToCalcSize.y / TargetTextureToColor.sprite.texture.height * CalcMultiplier;
         }
     }
 

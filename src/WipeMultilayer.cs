@@ -179,7 +179,7 @@ public class WipeMultilayer : MonoBehaviour
             var diffX = worlDiff.x - TargetTextureToColor[0].transform.position.x - (imageWorldSize.x * 0.5f);
             var diffY = worlDiff.y - TargetTextureToColor[0].transform.position.y - (imageWorldSize.y * 0.5f);
             imageToWorldScreenDiff = Camera.main.WorldToScreenPoint(new Vector2(diffX, diffY)) * 0.5f;
-            calcRatio = textureToCalcSize.y / (float)TargetTextureToColor[0].sprite.texture.height * CalcMultiplier;
+            calcRatio = textureToCalcSize.y / TargetTextureToColor[0].sprite.texture.height * CalcMultiplier;
         }
     }
 
