@@ -27,7 +27,7 @@ public class Drawing
 		// One pixel of margin beyond the radius.
 		var sqrRad = (rad + 1) * (rad + 1);
 
-		Color[] getPixels = tex.GetPixels((int) min.x, (int) min.y, width, height, 0);
+		Color[] pixels = tex.GetPixels((int) min.x, (int) min.y, width, height, 0);
 		for (int py = 0; py < height; py++)
 		{
 			for (int px = 0; px < width; px++)
@@ -47,13 +47,13 @@ public class Drawing
 				{
 					// The Gauss falloff times hardness is the blend weight toward col.
 					sqrMag = Mathfx.GaussFalloff(Vector2.Distance(p, pos), rad) * hardness;
-					if(sqrMag > 0)	mix = Color.Lerp(getPixels[py * width + px], col, sqrMag);
-					else mix = getPixels[py * width + px];
+					if(sqrMag > 0)	mix = Color.Lerp(pixels[py * width + px], col, sqrMag);
+					else mix = pixels[py * width + px];
 				}
-				getPixels[py * width + px] = mix;
+				pixels[py * width + px] = mix;
 			}
 		}
-		tex.SetPixels((int) min.x, (int) min.y, width, height, getPixels);
+		tex.SetPixels((int) min.x, (int) min.y, width, height, pixels);
 	}
 
 	public static void PaintLine(Vector2 from, Vector2 to, Vector2 size, float hardness, Color col, Texture2D tex, bool simplify = false)
@@ -70,7 +70,7 @@ public class Drawing
 		int height = Mathf.CeilToInt(maxY - minY);
 		var sqrRad = (rad + 1) * (rad + 1);
 
-		Color[] getPixels = tex.GetPixels((int)minX, (int)minY, width, height, 0);
+		Color[] pixels = tex.GetPixels((int)minX, (int)minY, width, height, 0);
 		Vector2 min = new Vector2(minX, minY);
 		for (int py = 0; py < height; py++)
 		{
@@ -90,12 +90,12 @@ public class Drawing
 				else
 				{
 					sqrMag = Mathfx.GaussFalloff(Mathf.Sqrt(sqrMag), rad) * hardness;
-					if(sqrMag > 0) mix = Color.Lerp(getPixels[py * width + px], col, sqrMag);
-					else mix = getPixels[py * width + px];
+					if(sqrMag > 0) mix = Color.Lerp(pixels[py * width + px], col, sqrMag);
+					else mix = pixels[py * width + px];
 				}
-				getPixels[py * width + px] = mix;
+				pixels[py * width + px] = mix;
 			}
 		}
-		tex.SetPixels((int)min.x, (int)min.y, width, height, getPixels);
+		tex.SetPixels((int)min.x, (int)min.y, width, height, pixels);
 	}
 }

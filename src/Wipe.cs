@@ -33,7 +33,7 @@ public class Wipe : MonoBehaviour
 
     private Sponge sponge;
     private float startTime;
-    private float Timeleft;
+    private float elapsedTime;
 
     private bool isGamePlaying = false;
     private bool IsGamePlaying
@@ -59,11 +59,11 @@ public class Wipe : MonoBehaviour
 
     private void UpdateTimeLeftToPlay()
     {
-        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
-        Timeleft = Time.time - startTime;
+        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - elapsedTime);
+        elapsedTime = Time.time - startTime;
         // CeilToInt keeps the display at 60 until a full second has passed; with 59.2 s left it
         // shows 1:00.
-        int countdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
+        int countdown = Mathf.CeilToInt(CountDownSeconds - elapsedTime);
 
         int seconds_dec = countdown % 60;
         int minutes = (countdown / 60) % 60;

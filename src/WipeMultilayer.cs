@@ -39,7 +39,7 @@ public class WipeMultilayer : MonoBehaviour
 
     private Sponge sponge;
     private float startTime;
-    private float Timeleft;
+    private float elapsedTime;
 
     private bool isGamePlaying = false;
     private bool IsGamePlaying
@@ -65,10 +65,10 @@ public class WipeMultilayer : MonoBehaviour
 
     private void UpdateTimeLeftToPlay()
     {
-        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
-        Timeleft = Time.time - startTime;
+        int previousCountdown = Mathf.CeilToInt(CountDownSeconds - elapsedTime);
+        elapsedTime = Time.time - startTime;
         // CeilToInt keeps the display at 60 until a full second has passed.
-        int countdown = Mathf.CeilToInt(CountDownSeconds - Timeleft);
+        int countdown = Mathf.CeilToInt(CountDownSeconds - elapsedTime);
 
         int seconds_dec = countdown % 60;
         int minutes = (countdown / 60) % 60;
