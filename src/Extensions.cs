@@ -273,26 +273,26 @@ public static class Extensions
 
     #region GameObject SetPosition
 
-    public static void SetX(this GameObject mono, float x)
+    public static void SetX(this GameObject gob, float x)
     {
         // position is a struct copy, so it must be assigned back.
-        var pos = mono.transform.position;
+        var pos = gob.transform.position;
         pos.x = x;
-        mono.transform.position = pos;
+        gob.transform.position = pos;
     }
 
-    public static void SetY(this GameObject mono, float y)
+    public static void SetY(this GameObject gob, float y)
     {
-        var pos = mono.transform.position;
+        var pos = gob.transform.position;
         pos.y = y;
-        mono.transform.position = pos;
+        gob.transform.position = pos;
     }
 
-    public static void SetZ(this GameObject mono, float z)
+    public static void SetZ(this GameObject gob, float z)
     {
-        var pos = mono.transform.position;
+        var pos = gob.transform.position;
         pos.z = z;
-        mono.transform.position = pos;
+        gob.transform.position = pos;
     }
     #endregion
 

@@ -249,9 +249,9 @@ public class WipeMultilayer : MonoBehaviour
         TargetTextureToCalc.sprite.texture.ResetImage(OverlayColor);
         int index = 0;
         // Every layer is made active again on reset, undoing the hiding done as layers finish.
-        foreach (Texture2D a in OriginalTexture)
+        foreach (Texture2D originalTexture in OriginalTexture)
         {
-            TargetTextureToColor[index].sprite.texture.ResetImage(a);
+            TargetTextureToColor[index].sprite.texture.ResetImage(originalTexture);
             TargetTextureToColor[index].gameObject.SetActive(true);
             index++;
         }
